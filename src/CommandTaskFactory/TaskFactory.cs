@@ -38,7 +38,7 @@ namespace CommandTaskFactory
 
                     WriteByIDTaskParameters wbIDTP = tp as WriteByIDTaskParameters;
 
-                    NemesisCore.Task.CommandErrorCode errWBIDCode = wbIDTP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode errWBIDCode = (NemesisCore.Task.CommandErrorCode)wbIDTP.ErrorCode;
                     
                     
                     // In Modify, task must already be a WriteByIDTask. Otherwise the cast yields
@@ -67,7 +67,7 @@ namespace CommandTaskFactory
 
                     List<uint> wbnParamList = new List<uint>();
 
-                    Nemesis.ErrorCode errWBNCode = wbnTP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode errWBNCode = (NemesisCore.Task.CommandErrorCode)wbnTP.ErrorCode;
                     
                     foreach(NameOffset nameOffset in wbnTP.ParameterList)
                     {
@@ -119,7 +119,7 @@ namespace CommandTaskFactory
 
                     WriteByAddressTaskParameters wbATP = tp as WriteByAddressTaskParameters;
                     
-                    Nemesis.ErrorCode errWBACode = wbATP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode errWBACode = (NemesisCore.Task.CommandErrorCode)wbATP.ErrorCode;
 
                     if (mt == ManipulationType.Modify)
                     {
@@ -175,7 +175,7 @@ namespace CommandTaskFactory
                     // ASCII.
                     byte[] sIDs = System.Text.Encoding.Default.GetBytes(sTP.ServiceIDs);
                     byte[] resp = System.Text.Encoding.Default.GetBytes(sTP.Responses);
-                    NemesisCore.Task.CommandResponseType respType = sTP.ResponseType;
+                    NemesisCore.Task.CommandResponseType respType = (NemesisCore.Task.CommandResponseType)sTP.ResponseType;
                     if (mt == ManipulationType.Modify)
                     {
                         serviceTaskObj = task as ServiceTask;
@@ -202,7 +202,7 @@ namespace CommandTaskFactory
 
                     ReadParameterAddressTaskParameters rpAddrTP = tp as ReadParameterAddressTaskParameters;
 
-                    NemesisCore.Task.CommandErrorCode eCode = rpAddrTP.ErrorCodeValue;
+                    NemesisCore.Task.CommandErrorCode eCode = (NemesisCore.Task.CommandErrorCode)rpAddrTP.ErrorCodeValue;
 
                     if (mt == ManipulationType.Modify)
                     {
@@ -227,7 +227,7 @@ namespace CommandTaskFactory
 
                     ReadByIDTaskParameters rByIDTP = tp as ReadByIDTaskParameters;
 
-                    NemesisCore.Task.CommandErrorCode eCodeRID = rByIDTP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode eCodeRID = (NemesisCore.Task.CommandErrorCode)rByIDTP.ErrorCode;
                     List<ReadByIDTask.ParameterData_t> tList;
 
                     readIDTask = task as ReadByIDTask;
@@ -263,7 +263,7 @@ namespace CommandTaskFactory
                     ReadByIDTask rByNameTask;
 
                     ReadByNameTaskParameters rByNameTP = tp as ReadByNameTaskParameters;
-                    NemesisCore.Task.CommandErrorCode eCodeRNM = rByNameTP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode eCodeRNM = (NemesisCore.Task.CommandErrorCode)rByNameTP.ErrorCode;
                     List<ReadByIDTask.ParameterData_t> tList2;
 
                     rByNameTask = task as ReadByIDTask;
@@ -300,7 +300,7 @@ namespace CommandTaskFactory
                     // The text is converted with the system ANSI code page, as for service tasks.
                     byte[] dA = System.Text.Encoding.Default.GetBytes(rByAddrTP.DataArray);
 
-                    NemesisCore.Task.CommandErrorCode eCodeRA = rByAddrTP.ErrorCode;
+                    NemesisCore.Task.CommandErrorCode eCodeRA = (NemesisCore.Task.CommandErrorCode)rByAddrTP.ErrorCode;
                     if (mt == ManipulationType.Modify)
                     {
                         rByAddrTask = task as ReadByAddrTask;

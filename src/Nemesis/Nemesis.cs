@@ -6,7 +6,8 @@ namespace Nemesis
     internal enum ManipulationType
     {
         Create = 0,
-        Modify = 1
+        Modify = 1,
+        Add = Create
     }
 
     public enum ResponseType
@@ -29,7 +30,7 @@ namespace Nemesis
 
     public enum SimulatorRunLocation
     {
-        ROM = 0,
+        RAM = 0,
         Flash = 1
     }
 

@@ -1,5 +1,5 @@
-using App.Tasks;
-using EventBridge;
+using CommandTaskFactory;
+using EventTranslation;
 using NemesisCore;
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Nemesis
         #region Fields
         private static NemesisAppFacade s_instance = null;
         private TaskFactory m_taskManager;
-        private EventFactory m_eventManager;
+        private EventConverter m_eventManager;
         private List<string> m_validatedCBFFileList;
         //*** To maintain the simulator devices' hasing for accessing the device from the device list ***
         private Dictionary<string, SimDevice> m_deviceHashing;
@@ -301,7 +301,7 @@ namespace Nemesis
                 // The event is created before the response tasks are built. Null as the first
                 // argument together with ManipulationType.Create asks for a new event rather than
                 // a change to an existing one.
-                manageEvent = m_eventManager.CreateEvent(null, eventTask.Event, simDevice.DataManager, ManipulationType.Create);
+                manageEvent = m_eventManager.TranslateEvent(null, eventTask.Event, simDevice.DataManager, ManipulationType.Create);
 
                 // Passing a null task list makes GetEventReponses build every task fresh with
                 // ManipulationType.Create.
@@ -392,7 +392,7 @@ namespace Nemesis
 
                     // This changes the existing event trigger. The returned event is not stored
                     // back into the response manager.
-                    manageEvent = m_eventManager.CreateEvent(manageEvent, eventTask.Event, simDevice.DataManager, ManipulationType.Modify);
+                    manageEvent = m_eventManager.TranslateEvent(manageEvent, eventTask.Event, simDevice.DataManager, ManipulationType.Modify);
 
                     // Existing tasks are changed in place by position, so the new task list must
                     // not be longer than the old one. Otherwise ElementAt in GetEventReponses
@@ -868,7 +868,7 @@ namespace Nemesis
                     throw CreateException(MModConstants.CRYPTOGRAPHY_FAILED_STRING, (NemesisExceptionCode_t)MMod_ErrorID.ERR_INVALID_LICENCE, NemesisErrorType_t.ACCESS_ERROR);
                 }
 
-                m_eventManager = new EventFactory();
+                m_eventManager = new EventConverter();
                 m_taskManager = new TaskFactory();
                 // The application manager is initialised before the certificate check below. A
                 // failure there leaves it initialised while construction fails.
@@ -1047,11 +1047,11 @@ namespace Nemesis
                     // with existing ones by position, so i moves forward only in that branch.
                     if (taskList == null)
                     {
-                        manageTask = m_taskManager.BuildCommandTask(null, task, simDevId, ManipulationType.Create);
+                        manageTask = m_taskManager.CreateTask(null, task, simDevId, ManipulationType.Create);
                     }
                     else
                     {
-                        manageTask = m_taskManager.BuildCommandTask(taskList.ElementAt(i), task, simDevId, ManipulationType.Modify);
+                        manageTask = m_taskManager.CreateTask(taskList.ElementAt(i), task, simDevId, ManipulationType.Modify);
                         i++;
                     }
 
