@@ -94,12 +94,12 @@ namespace EventTranslation
 				var tableOffsetHex = tableOffset.ToString("X", CultureInfo.InvariantCulture);
 				if (tableNameHex.Length < 4)
 				{
-					tableNameHex = "0" + tableNameHex;
+					tableNameHex = "000" + tableNameHex;
 					tableNameHex = tableNameHex.Substring(tableNameHex.Length - 4);
 				}
 				if (tableOffsetHex.Length < 4)
 				{
-					tableOffsetHex = "0" + tableOffsetHex;
+					tableOffsetHex = "000" + tableOffsetHex;
 					tableOffsetHex = tableOffsetHex.Substring(tableOffsetHex.Length - 4);
 				}
 				var paramId = uint.Parse(tableNameHex + tableOffsetHex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
@@ -209,12 +209,12 @@ namespace EventTranslation
 				var tableOffsetHex = tableOffset.ToString("X", CultureInfo.InvariantCulture);
 				if (tableNameHex.Length < 4)
 				{
-					tableNameHex = "0" + tableNameHex;
+					tableNameHex = "000" + tableNameHex;
 					tableNameHex = tableNameHex.Substring(tableNameHex.Length - 4);
 				}
 				if (tableOffsetHex.Length < 4)
 				{
-					tableOffsetHex = "0" + tableOffsetHex;
+					tableOffsetHex = "000" + tableOffsetHex;
 					tableOffsetHex = tableOffsetHex.Substring(tableOffsetHex.Length - 4);
 				}
 				var paramId = uint.Parse(tableNameHex + tableOffsetHex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
