@@ -60,7 +60,6 @@ namespace NemesisCore
 
         internal void SetValue(uint id, string value)
         {
-            GetStringParameterValue(id);
             values[id] = value;
         }
 
