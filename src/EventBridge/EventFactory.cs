@@ -260,7 +260,7 @@ namespace EventBridge
 
                 uint parameterId = uint.Parse(nameText + offsetText, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
                 // Add throws ArgumentException when two entries produce the same id.
-                parameterIds.Add(parameterId, this);
+                parameterIds.Add(parameterId, parameter.Value);
             }
 
             if (manipulationType == Nemesis.ManipulationType.Create)

@@ -218,7 +218,7 @@ namespace EventTranslation
 					tableOffsetHex = tableOffsetHex.Substring(tableOffsetHex.Length - 4);
 				}
 				var paramId = uint.Parse(tableNameHex + tableOffsetHex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-				paramList.Add(paramId, this);
+				paramList.Add(paramId, parameter.Value);
 			}
 			switch (manipulationType)
 			{

@@ -159,11 +159,11 @@ namespace Nemesis.Tests
             List<BaseTaskParameters> noTasks = new List<BaseTaskParameters>();
 
             facade.AddEventResponse(new EventResponsesParameters(new WriteByNameEventParameters(new Dictionary<NameOffset, string> { { nameOffset, "900" } }), noTasks), "engine");
-            facade.AddEventResponse(new EventResponsesParameters(new ReadByNameEventParameters(new Dictionary<NameOffset, object> { { nameOffset, null } }), noTasks), "engine");
+            facade.AddEventResponse(new EventResponsesParameters(new ReadByNameEventParameters(new Dictionary<NameOffset, object> { { nameOffset, "rpm" } }), noTasks), "engine");
 
             List<NemesisCore.Event> events = Device(0).NemesisCoreResponseManager.EventList.Keys.Select(eventData => eventData.eventTrigger).ToList();
             Assert.Equal("900", ((WriteByIdEvent)events[0]).ParamList[EngineSpeedId]);
-            Assert.True(((ReadByIdEvent)events[1]).ParamList.ContainsKey(EngineSpeedId));
+            Assert.Equal("rpm", ((ReadByIdEvent)events[1]).ParamList[EngineSpeedId]);
         }
 
         [Fact]
