@@ -181,6 +181,7 @@ namespace CommandTaskFactory
                         serviceTaskObj = task as ServiceTask;
                         (serviceTaskObj as ServiceTask).ServiceIDArray = sIDs;
                         (serviceTaskObj as ServiceTask).ResponseArray = resp;
+                        (serviceTaskObj as ServiceTask).ResponseType = respType;
                         
                     }
                     else if (mt == ManipulationType.Add)

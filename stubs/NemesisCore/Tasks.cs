@@ -105,7 +105,7 @@ namespace NemesisCore
 
         public byte[] ResponseArray { get; set; }
 
-        public CommandResponseType ResponseType { get; private set; }
+        public CommandResponseType ResponseType { get; set; }
     }
 
     public class ReadParamAddrTask : Task

@@ -67,9 +67,10 @@ namespace Nemesis.Tests
             Assert.Equal(9, startStop.EventID);
             Assert.Equal(StartStopEnum_t.START, startStop.StartStop);
 
-            ServiceTask service = CreateAndModify<ServiceTask>(new ServiceTaskParameters { ServiceIDs = "22", Responses = "62" }, new ServiceTaskParameters { ServiceIDs = "31", Responses = "71" });
+            ServiceTask service = CreateAndModify<ServiceTask>(new ServiceTaskParameters { ServiceIDs = "22", Responses = "62" }, new ServiceTaskParameters { ServiceIDs = "31", Responses = "71", ResponseType = ResponseType.CMD_RESPONSE_NACK });
             Assert.Equal(Encoding.Default.GetBytes("31"), service.ServiceIDArray);
             Assert.Equal(Encoding.Default.GetBytes("71"), service.ResponseArray);
+            Assert.Equal(CoreTask.CommandResponseType.CMD_RESPONSE_NACK, service.ResponseType);
 
             ReadParamAddrTask readParameterAddress = CreateAndModify<ReadParamAddrTask>(new ReadParameterAddressTaskParameters(0x100, 1, 2, noError), new ReadParameterAddressTaskParameters(0x200, 1, 2, pending));
             Assert.Equal(0x200u, readParameterAddress.Address);

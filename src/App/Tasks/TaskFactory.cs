@@ -239,6 +239,7 @@ namespace App.Tasks
             {
                 serviceTask.ServiceIDArray = serviceIds;
                 serviceTask.ResponseArray = responses;
+                serviceTask.ResponseType = responseType;
             }
 
             return serviceTask;
