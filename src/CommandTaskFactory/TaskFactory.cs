@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using Nemesis;
 using NemesisCore;
 
-using ManipType = Nemesis.ManipulationType;
-
-
 namespace CommandTaskFactory
 {
     /// <summary>
@@ -19,16 +16,16 @@ namespace CommandTaskFactory
     {
         /// <summary>
         /// Modify writes the edited values into the passed task and returns that same object. Add
-        /// builds a new task with index n. Any other manipulation type returns the passed task cast
-        /// to the matching class. The match uses the runtime type's simple name, so only these
+        /// builds a new task with the given taskId. Any other manipulation type returns the passed
+        /// task cast to the matching class. The match uses the runtime type's simple name, so only these
         /// exact classes are handled. A subclass or any other parameter type falls through and
         /// returns null.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public Task CreateTask(Task task, BaseTaskParameters tp, int n, ManipType mt)
+        public Task CreateTask(Task task, BaseTaskParameters parameters, int taskId, ManipulationType manipulationType)
         {
-            string taskType = tp.GetType().Name;
-            Task nt = null;
+            string taskType = parameters.GetType().Name;
+            Task result = null;
 
             switch (taskType)
             {
@@ -36,26 +33,26 @@ namespace CommandTaskFactory
                 case nameof(WriteByIDTaskParameters):
                     
 
-                    WriteByIDTaskParameters wbIDTP = tp as WriteByIDTaskParameters;
+                    WriteByIDTaskParameters wbIDTP = parameters as WriteByIDTaskParameters;
 
                     NemesisCore.Task.CommandErrorCode errWBIDCode = (NemesisCore.Task.CommandErrorCode)wbIDTP.ErrorCode;
                     
                     
                     // In Modify, task must already be a WriteByIDTask. Otherwise the cast yields
                     // null and the property assignment throws.
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
-                        nt = task as WriteByIDTask;
-                        (nt as WriteByIDTask).ParameterList = wbIDTP.ParameterList;
-                        (nt as WriteByIDTask).ErrorCode = errWBIDCode;
+                        result = task as WriteByIDTask;
+                        (result as WriteByIDTask).ParameterList = wbIDTP.ParameterList;
+                        (result as WriteByIDTask).ErrorCode = errWBIDCode;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
-                        nt = new WriteByIDTask(wbIDTP.ParameterList, errWBIDCode, wbIDTP.RepeatCount, wbIDTP.Delay, n);
+                        result = new WriteByIDTask(wbIDTP.ParameterList, errWBIDCode, wbIDTP.RepeatCount, wbIDTP.Delay, taskId);
                     }
                     else
                     {
-                        nt = task as WriteByIDTask;
+                        result = task as WriteByIDTask;
                     }
                     break;
 
@@ -63,7 +60,7 @@ namespace CommandTaskFactory
                 // WriteByIDTask.
                 case nameof(WriteByNameTaskParameters):
 
-                    WriteByNameTaskParameters wbnTP = tp as WriteByNameTaskParameters;
+                    WriteByNameTaskParameters wbnTP = parameters as WriteByNameTaskParameters;
 
                     List<uint> wbnParamList = new List<uint>();
 
@@ -98,52 +95,52 @@ namespace CommandTaskFactory
                     }
 
                     // In Modify, the packed IDs replace the existing task's whole parameter list.
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
-                        nt = task as WriteByIDTask;
-                        (nt as WriteByIDTask).ParameterList = wbnParamList;
-                        (nt as WriteByIDTask).ErrorCode = errWBNCode;
+                        result = task as WriteByIDTask;
+                        (result as WriteByIDTask).ParameterList = wbnParamList;
+                        (result as WriteByIDTask).ErrorCode = errWBNCode;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
-                        nt = new WriteByIDTask(wbnParamList, errWBNCode, wbnTP.RepeatCount, wbnTP.Delay, n);
+                        result = new WriteByIDTask(wbnParamList, errWBNCode, wbnTP.RepeatCount, wbnTP.Delay, taskId);
                     }
                     else
                     {
-                        nt = task as WriteByIDTask;
+                        result = task as WriteByIDTask;
                     }
                     break;
 
                 case nameof(WriteByAddressTaskParameters):
                     
 
-                    WriteByAddressTaskParameters wbATP = tp as WriteByAddressTaskParameters;
+                    WriteByAddressTaskParameters wbATP = parameters as WriteByAddressTaskParameters;
                     
                     NemesisCore.Task.CommandErrorCode errWBACode = (NemesisCore.Task.CommandErrorCode)wbATP.ErrorCode;
 
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
-                        nt = task as WriteByAddrTask;
-                        (nt as WriteByAddrTask).Address = wbATP.Address;
-                        (nt as WriteByAddrTask).AddressSize = wbATP.AddressSize;
-                        (nt as WriteByAddrTask).DataLength = wbATP.DataLength;
-                        (nt as WriteByAddrTask).LengthSize = wbATP.LengthSize;
-                        (nt as WriteByAddrTask).ErrorCode = errWBACode;
+                        result = task as WriteByAddrTask;
+                        (result as WriteByAddrTask).Address = wbATP.Address;
+                        (result as WriteByAddrTask).AddressSize = wbATP.AddressSize;
+                        (result as WriteByAddrTask).DataLength = wbATP.DataLength;
+                        (result as WriteByAddrTask).LengthSize = wbATP.LengthSize;
+                        (result as WriteByAddrTask).ErrorCode = errWBACode;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
-                        nt = new WriteByAddrTask(wbATP.Address, wbATP.DataLength, wbATP.AddressSize, wbATP.LengthSize, errWBACode, wbATP.RepeatCount, wbATP.Delay, n);
+                        result = new WriteByAddrTask(wbATP.Address, wbATP.DataLength, wbATP.AddressSize, wbATP.LengthSize, errWBACode, wbATP.RepeatCount, wbATP.Delay, taskId);
                     }
                     else
                     {
-                        nt = task as WriteByAddrTask;
+                        result = task as WriteByAddrTask;
                     }
                     break;
 
                 case nameof(StartStopTaskParameters):
 
                     StartStopTask ssTask;
-                    StartStopTaskParameters ssTaskParameters = tp as StartStopTaskParameters;
+                    StartStopTaskParameters ssTaskParameters = parameters as StartStopTaskParameters;
 
                     // A SelectedIndex of 1 means START. Every other value, including 0 or -1,
                     // means STOP.
@@ -152,47 +149,47 @@ namespace CommandTaskFactory
                     ssTask = task as StartStopTask;
                     // Only Add builds a new task. Modify and the other types return the passed
                     // task unchanged, so the event and direction cannot be edited in place.
-                    if (mt == ManipulationType.Add)
+                    if (manipulationType == ManipulationType.Add)
                     {
                         if (index == 1)
                         {
-                            ssTask = new StartStopTask(ssTaskParameters.EventID, StartStopEnum_t.START, ssTaskParameters.RepeatCount, ssTaskParameters.Delay, n);
+                            ssTask = new StartStopTask(ssTaskParameters.EventID, StartStopEnum_t.START, ssTaskParameters.RepeatCount, ssTaskParameters.Delay, taskId);
                         }
                         else
                         {
-                            ssTask = new StartStopTask(ssTaskParameters.EventID, StartStopEnum_t.STOP, ssTaskParameters.RepeatCount, ssTaskParameters.Delay, n);
+                            ssTask = new StartStopTask(ssTaskParameters.EventID, StartStopEnum_t.STOP, ssTaskParameters.RepeatCount, ssTaskParameters.Delay, taskId);
                         }
                     }
-                    nt = ssTask;
+                    result = ssTask;
                     break;
 
                 case nameof(ServiceTaskParameters):
                     
                     ServiceTask serviceTaskObj = null;
-                    ServiceTaskParameters sTP = tp as ServiceTaskParameters;
+                    ServiceTaskParameters sTP = parameters as ServiceTaskParameters;
                     // Encoding.Default is the machine's ANSI code page on .NET Framework. The
                     // resulting bytes can therefore differ between systems for characters outside
                     // ASCII.
                     byte[] sIDs = System.Text.Encoding.Default.GetBytes(sTP.ServiceIDs);
                     byte[] resp = System.Text.Encoding.Default.GetBytes(sTP.Responses);
                     NemesisCore.Task.CommandResponseType respType = (NemesisCore.Task.CommandResponseType)sTP.ResponseType;
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
                         serviceTaskObj = task as ServiceTask;
-                        (serviceTaskObj as ServiceTask).ServiceIDArray = sIDs;
-                        (serviceTaskObj as ServiceTask).ResponseArray = resp;
-                        (serviceTaskObj as ServiceTask).ResponseType = respType;
+                        serviceTaskObj.ServiceIDArray = sIDs;
+                        serviceTaskObj.ResponseArray = resp;
+                        serviceTaskObj.ResponseType = respType;
                         
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
-                        serviceTaskObj = new ServiceTask(sIDs, resp, respType, sTP.RepeatCount, sTP.Delay, n);
+                        serviceTaskObj = new ServiceTask(sIDs, resp, respType, sTP.RepeatCount, sTP.Delay, taskId);
                     }
                     else
                     {
                         serviceTaskObj = task as ServiceTask;
                     }
-                    nt = serviceTaskObj;
+                    result = serviceTaskObj;
                     break;
 
 
@@ -201,24 +198,24 @@ namespace CommandTaskFactory
 
                     ReadParamAddrTask rParamAddr;
 
-                    ReadParameterAddressTaskParameters rpAddrTP = tp as ReadParameterAddressTaskParameters;
+                    ReadParameterAddressTaskParameters rpAddrTP = parameters as ReadParameterAddressTaskParameters;
 
                     NemesisCore.Task.CommandErrorCode eCode = (NemesisCore.Task.CommandErrorCode)rpAddrTP.ErrorCodeValue;
 
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
                         rParamAddr = task as ReadParamAddrTask;
-                        (rParamAddr as ReadParamAddrTask).Address = rpAddrTP.Address;
-                        (rParamAddr as ReadParamAddrTask).ErrorCode = eCode;
-                        nt = rParamAddr;
+                        rParamAddr.Address = rpAddrTP.Address;
+                        rParamAddr.ErrorCode = eCode;
+                        result = rParamAddr;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
-                        nt = new ReadParamAddrTask(rpAddrTP.Address, eCode, rpAddrTP.RepeatCount, rpAddrTP.Delay, n);
+                        result = new ReadParamAddrTask(rpAddrTP.Address, eCode, rpAddrTP.RepeatCount, rpAddrTP.Delay, taskId);
                     }
                     else
                     {
-                        nt = task as ReadParamAddrTask;
+                        result = task as ReadParamAddrTask;
                     }
                     break;
 
@@ -226,7 +223,7 @@ namespace CommandTaskFactory
 
                     ReadByIDTask readIDTask;
 
-                    ReadByIDTaskParameters rByIDTP = tp as ReadByIDTaskParameters;
+                    ReadByIDTaskParameters rByIDTP = parameters as ReadByIDTaskParameters;
 
                     NemesisCore.Task.CommandErrorCode eCodeRID = (NemesisCore.Task.CommandErrorCode)rByIDTP.ErrorCode;
                     List<ReadByIDTask.ParameterData_t> tList;
@@ -236,25 +233,25 @@ namespace CommandTaskFactory
 
                     // The list is converted before the branch, so Modify and Add receive the same
                     // ID order.
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
-                        (readIDTask as ReadByIDTask).ParameterList = tList;
-                        (readIDTask as ReadByIDTask).ErrorCode = eCodeRID;
+                        readIDTask.ParameterList = tList;
+                        readIDTask.ErrorCode = eCodeRID;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
                         // A zero error code selects the constructor without an error code, and any
                         // other value selects the one that takes it.
                         if (eCodeRID != 0)
                         {
-                            readIDTask = new ReadByIDTask(tList, eCodeRID, rByIDTP.RepeatCount, rByIDTP.Delay, n);
+                            readIDTask = new ReadByIDTask(tList, eCodeRID, rByIDTP.RepeatCount, rByIDTP.Delay, taskId);
                         }
                         else
                         {
-                            readIDTask = new ReadByIDTask(tList, rByIDTP.RepeatCount, rByIDTP.Delay, n);
+                            readIDTask = new ReadByIDTask(tList, rByIDTP.RepeatCount, rByIDTP.Delay, taskId);
                         }
                     }
-                    nt = readIDTask;
+                    result = readIDTask;
                     break;
 
 
@@ -263,7 +260,7 @@ namespace CommandTaskFactory
 
                     ReadByIDTask rByNameTask;
 
-                    ReadByNameTaskParameters rByNameTP = tp as ReadByNameTaskParameters;
+                    ReadByNameTaskParameters rByNameTP = parameters as ReadByNameTaskParameters;
                     NemesisCore.Task.CommandErrorCode eCodeRNM = (NemesisCore.Task.CommandErrorCode)rByNameTP.ErrorCode;
                     List<ReadByIDTask.ParameterData_t> tList2;
 
@@ -272,66 +269,66 @@ namespace CommandTaskFactory
                     // into IDs first.
                     tList2 = ConvertDataToParamDataNMList(rByNameTP.ParameterData);
 
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
-                        (rByNameTask as ReadByIDTask).ParameterList = tList2;
-                        (rByNameTask as ReadByIDTask).ErrorCode = eCodeRNM;
+                        rByNameTask.ParameterList = tList2;
+                        rByNameTask.ErrorCode = eCodeRNM;
 
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
                         if (eCodeRNM != 0)
                         {
-                            rByNameTask = new ReadByIDTask(tList2, eCodeRNM, rByNameTP.RepeatCount, rByNameTP.Delay, n);
+                            rByNameTask = new ReadByIDTask(tList2, eCodeRNM, rByNameTP.RepeatCount, rByNameTP.Delay, taskId);
                         }
                         else
                         {
-                            rByNameTask = new ReadByIDTask(tList2, rByNameTP.RepeatCount, rByNameTP.Delay, n);
+                            rByNameTask = new ReadByIDTask(tList2, rByNameTP.RepeatCount, rByNameTP.Delay, taskId);
                         }
                     }
-                    nt = rByNameTask;
+                    result = rByNameTask;
                     break;
 
                 case nameof(ReadByAddressTaskParameters):
 
                     ReadByAddrTask rByAddrTask;
 
-                    ReadByAddressTaskParameters rByAddrTP = tp as ReadByAddressTaskParameters;
+                    ReadByAddressTaskParameters rByAddrTP = parameters as ReadByAddressTaskParameters;
 
                     // The text is converted with the system ANSI code page, as for service tasks.
-                    byte[] dA = System.Text.Encoding.Default.GetBytes(rByAddrTP.DataArray);
+                    byte[] dataArray = System.Text.Encoding.Default.GetBytes(rByAddrTP.DataArray);
 
                     NemesisCore.Task.CommandErrorCode eCodeRA = (NemesisCore.Task.CommandErrorCode)rByAddrTP.ErrorCode;
-                    if (mt == ManipulationType.Modify)
+                    if (manipulationType == ManipulationType.Modify)
                     {
                         rByAddrTask = task as ReadByAddrTask;
-                        (rByAddrTask as ReadByAddrTask).DataArray = dA;
-                        (rByAddrTask as ReadByAddrTask).ErrorCode = eCodeRA;
-                        nt = rByAddrTask;
+                        rByAddrTask.DataArray = dataArray;
+                        rByAddrTask.ErrorCode = eCodeRA;
+                        result = rByAddrTask;
                     }
-                    else if (mt == ManipulationType.Add)
+                    else if (manipulationType == ManipulationType.Add)
                     {
                         // When an error code is set, the task is built from the address and error
                         // code only, and the data array is not passed. When the code is zero, the
                         // data array is passed instead.
                         if (eCodeRA != 0)
                         {
-                            nt = new ReadByAddrTask(rByAddrTP.Address, eCodeRA, rByAddrTP.RepeatCount, rByAddrTP.Delay, n);
+                            result = new ReadByAddrTask(rByAddrTP.Address, eCodeRA, rByAddrTP.RepeatCount, rByAddrTP.Delay, taskId);
                         }
                         else
                         {
-                            nt = new ReadByAddrTask(rByAddrTP.Address, dA, rByAddrTP.RepeatCount, rByAddrTP.Delay, n);
+                            result = new ReadByAddrTask(rByAddrTP.Address, dataArray, rByAddrTP.RepeatCount, rByAddrTP.Delay, taskId);
                         }
                     }
                     else
                     {
-                        nt = task as ReadByAddrTask;
+                        result = task as ReadByAddrTask;
                     }
                     break;
 
             }
 
-            return nt;
+            return result;
         }
 
 
