@@ -303,9 +303,9 @@ namespace Nemesis
                 // a change to an existing one.
                 manageEvent = m_eventManager.TranslateEvent(null, eventTask.Event, simDevice.DataManager, ManipulationType.Create);
 
-                // Passing a null task list makes GetEventReponses build every task fresh with
+                // Passing a null task list makes GetEventResponses build every task fresh with
                 // ManipulationType.Create.
-                taskParameters = new ResponseTask(GetEventReponses(eventTask.ResponseTasks, null, simulatorDeviceName), eventTask.IsAutoRun, (m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice).SimID);
+                taskParameters = new ResponseTask(GetEventResponses(eventTask.ResponseTasks, null, simulatorDeviceName), eventTask.IsAutoRun, (m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice).SimID);
                 // The index returned by the response manager is stored on eventTask.
                 // RemoveEventResponse and UpdateEventResponse later find the event by that index.
                 eventTask.SetSelectedResponseIndex(simDevice.NemesisCoreResponseManager.AddEventTask(manageEvent, taskParameters));
@@ -345,8 +345,8 @@ namespace Nemesis
 
             try
             {
-                var m_simDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice;
-                (m_simDevice.NemesisCoreResponseManager).RemoveEvent(eventTask.GetSelectedResponseIndex());
+                var simDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice;
+                simDevice.NemesisCoreResponseManager.RemoveEvent(eventTask.GetSelectedResponseIndex());
             }
             catch (KeyNotFoundException)
             {
@@ -395,9 +395,9 @@ namespace Nemesis
                     manageEvent = m_eventManager.TranslateEvent(manageEvent, eventTask.Event, simDevice.DataManager, ManipulationType.Modify);
 
                     // Existing tasks are changed in place by position, so the new task list must
-                    // not be longer than the old one. Otherwise ElementAt in GetEventReponses
+                    // not be longer than the old one. Otherwise ElementAt in GetEventResponses
                     // throws.
-                    taskParameters.TaskList = GetEventReponses(eventTask.ResponseTasks, taskParameters.TaskList, simulatorDeviceName);
+                    taskParameters.TaskList = GetEventResponses(eventTask.ResponseTasks, taskParameters.TaskList, simulatorDeviceName);
                 }
                 catch (KeyNotFoundException)
                 {
@@ -439,22 +439,18 @@ namespace Nemesis
 
                 // The result comes from DeviceManager's current selected device after loading.
                 // This assumes loading the file sets that device.
-                deviceParameter = (DeviceConfig)DeviceManager.Instance.CurrentSelectedDevice.DeviceConfig;
+                deviceParameter = DeviceManager.Instance.CurrentSelectedDevice.DeviceConfig;
                 config = new DeviceConfigParameters(deviceParameter.DlaVendor, deviceParameter.DlaDeviceName, deviceParameter.ByteOrder,
                                                     deviceParameter.DeviceType, deviceParameter.CbfFilePath, deviceParameter.DeviceAddr, deviceParameter.J1939Name);
             }
             catch (NemesisException exception)
             {
-                config = null;
-
                 throw new NemesisException(exception.Message, exception.getExceptionCode(),
                                            exception.getErrorType(), exception.getFileName(), exception.getLineNumber());
 
             }
             catch
             {
-                config = null;
-
                 throw CreateException
                 (MModConstants.DLA_CONFIG_RETRIEVAL_ERROR,
                 (NemesisExceptionCode_t)MMod_ErrorID.ERR_INIT_FAILED, NemesisErrorType_t.IO_ERROR);
@@ -484,8 +480,6 @@ namespace Nemesis
             }
             catch
             {
-                configurationData = null;
-
                 throw CreateException(MModConstants.DLA_CONFIG_RETRIEVAL_ERROR, (NemesisExceptionCode_t)MMod_ErrorID.ERR_INIT_FAILED, NemesisErrorType_t.IO_ERROR);
             }
 
@@ -495,7 +489,7 @@ namespace Nemesis
 
             for (int i = 0; i < (DeviceManager.Instance.DeviceList.Count()); i++)
             {
-                deviceParameter = (DeviceConfig) DeviceManager.Instance.DeviceList[i].DeviceConfig;
+                deviceParameter = DeviceManager.Instance.DeviceList[i].DeviceConfig;
 
                 configurationData[i] = new DeviceConfigParameters(deviceParameter.DlaVendor, deviceParameter.DlaDeviceName, deviceParameter.ByteOrder,
                                                                     deviceParameter.DeviceType, deviceParameter.CbfFilePath, deviceParameter.DeviceAddr, deviceParameter.J1939Name);
@@ -522,7 +516,7 @@ namespace Nemesis
         {
             try
             {
-                var m_simulatorDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice; //get the current simulator device;                
+                var simDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice; //get the current simulator device;                
 
                 try
                 {
@@ -535,7 +529,7 @@ namespace Nemesis
                         // SaveConfiguration writes the current selected device, so the named
                         // device is made current first. It stays selected afterwards, which
                         // affects later calls to AddSimDevice.
-                        DeviceManager.Instance.CurrentSelectedDevice = m_simulatorDevice; //assign the current selected device;
+                        DeviceManager.Instance.CurrentSelectedDevice = simDevice; //assign the current selected device;
                         DeviceManager.Instance.SaveConfiguration(txtWriter);
                         // Without this flush, buffered text would not yet be in originalOutput
                         // when it is encrypted.
@@ -697,10 +691,10 @@ namespace Nemesis
 
             try
             {
-                var m_simDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice;
-                uint parameterId = m_simDevice.DataManager.GetParameterId(parameterName);
+                var simDevice = m_deviceHashing[simulatorDeviceName] as ProtocolSimDevice;
+                uint parameterId = simDevice.DataManager.GetParameterId(parameterName);
 
-                value = m_simDevice.DataManager.GetStringParameterValue(parameterId);
+                value = simDevice.DataManager.GetStringParameterValue(parameterId);
             }
             catch (KeyNotFoundException)
             {
@@ -1030,7 +1024,7 @@ namespace Nemesis
         /// <param name="taskList">Task List</param>
         /// <param name="simDeviceName"> simulator device name </param>
         /// <returns></returns>
-        private List<NemesisCore.Task> GetEventReponses(List<BaseTaskParameters> taskParamsList, List<NemesisCore.Task> taskList, string simDeviceName)
+        private List<NemesisCore.Task> GetEventResponses(List<BaseTaskParameters> taskParamsList, List<NemesisCore.Task> taskList, string simDeviceName)
         {
             try
             {
@@ -1098,23 +1092,17 @@ namespace Nemesis
             try
             {
                 // Finds the registered name or names whose device has this SimID; only the first
-                // match is forwarded. The loop body always ends in break, so it runs at most once
-                // and acts as an "if any" test.
+                // match is forwarded.
                 var deviceName = m_deviceHashing.Where(device => (device.Value as ProtocolSimDevice).SimID == simDeviceId).Select(device => device.Key);
                 // The delegate is copied to a local before the null test so a handler removed
                 // between the test and the call cannot leave a null delegate to invoke.
                 SimulatorDataReceivedEventHandler handler = SimulatorDataReceived;
 
-                while (deviceName.Count() > 0)
+                if ((deviceName.Count() > 0) && (handler != null))
                 {
-                    if (handler != null)
-                    {
-                        // Subscribers receive the name the device was registered under in
-                        // AddSimDevice, not the SimID reported by the device.
-                        handler(deviceName.ElementAt(0).ToString(), receivedData);
-                    }
-
-                    break;
+                    // Subscribers receive the name the device was registered under in
+                    // AddSimDevice, not the SimID reported by the device.
+                    handler(deviceName.ElementAt(0).ToString(), receivedData);
                 }
             }
             catch (NemesisException exception)
