@@ -17,9 +17,9 @@ namespace CommandTaskFactory
         /// <summary>
         /// Modify writes the edited values into the passed task and returns that same object. Add
         /// builds a new task with the given taskId. Any other manipulation type returns the passed
-        /// task cast to the matching class. The match uses the runtime type's simple name, so only these
-        /// exact classes are handled. A subclass or any other parameter type falls through and
-        /// returns null.
+        /// task cast to the matching class. The match uses the runtime type's simple name, so only
+        /// these exact classes are handled. A subclass or any other parameter type falls through
+        /// and returns null.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Task CreateTask(Task task, BaseTaskParameters parameters, int taskId, ManipulationType manipulationType)
